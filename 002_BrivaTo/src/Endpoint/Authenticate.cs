@@ -1,0 +1,68 @@
+using Newtonsoft.Json.Linq;
+using BrivaTo.Response;
+using BrivaTo.Model;
+using BrivaTo.Utility;
+using System.IO;
+using System.Net;
+
+namespace BrivaTo.Endpoint
+{
+	public class Authenticate
+	{
+		/// <summary>
+		/// Returns a LoginResponse that carries either the server's errors or the company, user and
+		/// access data, never both.
+		/// </summary>
+		public LoginResponse Login(string login, string password)
+		{
+			var postData = new { login = login, password = password };
+
+			HttpWebResponse response = ApiCommunicator.POST(string.Format("authenticate/login"), postData);
+
+			if (response.StatusCode != HttpStatusCode.OK)
+			{
+				ApiResponse<object> apiResponse = ApiCommunicator.HandleErrorResponse<object>(response);
+
+				LoginResponse errorResponse = new LoginResponse()
+				{
+					StatusCode = apiResponse.StatusCode
+				};
+
+				// Errors are copied item by item into the LoginResponse's own list, since the
+				// error handler returns a different response type.
+				foreach (ApiError aError in apiResponse.ErrorList)
+					errorResponse.ErrorList.Add(aError);
+
+				return errorResponse;
+			}
+
+			string contentString = (new StreamReader(response.GetResponseStream())).ReadToEnd();
+			// The success body must contain "company", "user" and "access"; if one is missing,
+			// indexing yields null and ToObject throws.
+			JObject jsonContent = JObject.Parse(contentString);
+
+			return new LoginResponse()
+			{
+				StatusCode = 200,
+				Company = jsonContent["company"].ToObject<CompanyModel>(),
+				User = jsonContent["user"].ToObject<UserModel>(),
+				AccessRight = jsonContent["access"].ToObject<AccessRightModel>(),
+			};
+		}
+
+		/// <summary>
+		/// Reports status 200 whatever the server answered; the body is read but not inspected.
+		/// </summary>
+		public ApiResponse<object> Logout()
+		{
+			HttpWebResponse response = ApiCommunicator.GET(string.Format("authenticate/logout"));
+			string contentString = (new StreamReader(response.GetResponseStream())).ReadToEnd();
+
+			return new ApiResponse<object>()
+			{
+				StatusCode = 200
+			};
+		}
+
+	}
+}
