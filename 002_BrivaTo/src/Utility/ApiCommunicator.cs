@@ -226,9 +226,7 @@ namespace BrivaTo.Utility {
             var dataString = JsonConvert.SerializeObject(data, Formatting.None, new JsonSerializerSettings {
                 NullValueHandling = NullValueHandling.Ignore
             });
-            // Non-ASCII characters such as æ, ø and å become '?' in the body, so request data must
-            // not depend on them.
-            var encoding = new ASCIIEncoding();
+            var encoding = new UTF8Encoding(false);
             var dataBuffer = encoding.GetBytes(dataString);
 
             // A new container is built for each request, so only laravel_session is carried over
