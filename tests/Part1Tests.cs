@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using CalnoLin.Model;
 using Xunit;
 
@@ -117,6 +118,20 @@ namespace PayrollTests {
             Assert.Equal(("Cai", "Lund"), (updatedDraft.ElementList[0].arbejder_fornavn, updatedDraft.ElementList[0].arbejder_efternavn));
 
             Assert.Equal(404, client.Employee.UpdateEmployee(company, 999, new EmployeeModel { arbejder_by = "Vejle" }).StatusCode);
+
+            // A PATCH called on a UI-like thread, whose context can't run work while it waits.
+            int status = 0;
+            var uiThread = new Thread(() => {
+                SynchronizationContext.SetSynchronizationContext(new BlockedContext());
+                status = client.Employee.UpdateEmployee(company, anna, new EmployeeModel { arbejder_by = "Kolding" }).StatusCode;
+            }) { IsBackground = true };
+            uiThread.Start();
+            Assert.True(uiThread.Join(TimeSpan.FromSeconds(10)));
+            Assert.Equal(200, status);
+        }
+
+        private class BlockedContext : SynchronizationContext {
+            public override void Post(SendOrPostCallback d, object state) { }
         }
 
         [Fact]

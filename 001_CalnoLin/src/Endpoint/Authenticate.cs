@@ -59,12 +59,16 @@ namespace CalnoLin.Endpoint
         }
 
         /// <summary>
-        /// The status is always reported as 200; the body is read, but neither it nor the HTTP
-        /// status is checked.
+        /// A failed status is returned with the server's errors; on success the body is read, but
+        /// not checked, and 200 is reported.
         /// </summary>
         public ApiResponse<object> Logout()
         {
             var response = ApiCommunicator.GET("authenticate/logout");
+
+            if (!response.IsSuccessStatusCode)
+                return ApiCommunicator.HandleErrorResponse<object>(response);
+
             // .Result blocks until the body has been read; calling this on a thread with a
             // synchronization context can deadlock.
             var responseData = response.Content.ReadAsStringAsync().Result;

@@ -216,12 +216,12 @@ namespace CalnoLin.Utility {
                             // PATCH and DELETE with a body need an explicit request message
                             // because HttpClient has no helper for them.
                             var requestPATCH = new HttpRequestMessage(new HttpMethod("PATCH"), uri) { Content = byteContent };
-                            response = await client.SendAsync(requestPATCH);
+                            response = await client.SendAsync(requestPATCH).ConfigureAwait(false);
                             break;
 
                         case RequestMethod.DELETE:
                             var requestDELETE = new HttpRequestMessage(new HttpMethod("DELETE"), uri) { Content = byteContent };
-                            response = await client.SendAsync(requestDELETE);
+                            response = await client.SendAsync(requestDELETE).ConfigureAwait(false);
                             break;
 
                         case RequestMethod.GET:

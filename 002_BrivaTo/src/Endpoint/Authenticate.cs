@@ -17,7 +17,7 @@ namespace BrivaTo.Endpoint
 		{
 			var postData = new { login = login, password = password };
 
-			HttpWebResponse response = ApiCommunicator.POST(string.Format("authenticate/login"), postData);
+			using HttpWebResponse response = ApiCommunicator.POST(string.Format("authenticate/login"), postData);
 
 			if (response.StatusCode != HttpStatusCode.OK)
 			{
@@ -51,11 +51,16 @@ namespace BrivaTo.Endpoint
 		}
 
 		/// <summary>
-		/// Reports status 200 whatever the server answered; the body is read but not inspected.
+		/// Returns the server's errors on a status other than 200 OK; otherwise the body is read but
+		/// not inspected.
 		/// </summary>
 		public ApiResponse<object> Logout()
 		{
-			HttpWebResponse response = ApiCommunicator.GET(string.Format("authenticate/logout"));
+			using HttpWebResponse response = ApiCommunicator.GET(string.Format("authenticate/logout"));
+
+			if (response.StatusCode != HttpStatusCode.OK)
+				return ApiCommunicator.HandleErrorResponse<object>(response);
+
 			string contentString = (new StreamReader(response.GetResponseStream())).ReadToEnd();
 
 			return new ApiResponse<object>()

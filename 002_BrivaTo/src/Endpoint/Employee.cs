@@ -14,7 +14,7 @@ namespace BrivaTo.Endpoint
 		public ApiResponse<EmployeeModel> GetEmployee(int companyNumber, int employeeNumber)
 		{
 			// Any status other than 200 OK, including other 2xx codes, is treated as an error.
-			HttpWebResponse response = ApiCommunicator.GET(string.Format("company/{0}/employee/{1}", companyNumber, employeeNumber));
+			using HttpWebResponse response = ApiCommunicator.GET(string.Format("company/{0}/employee/{1}", companyNumber, employeeNumber));
 
 			if (response.StatusCode != HttpStatusCode.OK)
 				return ApiCommunicator.HandleErrorResponse<EmployeeModel>(response);
@@ -34,7 +34,7 @@ namespace BrivaTo.Endpoint
 		}
 		public ApiResponse<EmployeeModel> GetEmployeeList(int companyNumber)
 		{
-			HttpWebResponse response = ApiCommunicator.GET(string.Format("company/{0}/employee", companyNumber));
+			using HttpWebResponse response = ApiCommunicator.GET(string.Format("company/{0}/employee", companyNumber));
 			
 			if (response.StatusCode != HttpStatusCode.OK)
 				return ApiCommunicator.HandleErrorResponse<EmployeeModel>(response);
@@ -53,7 +53,7 @@ namespace BrivaTo.Endpoint
 		}
 		public ApiResponse<EmployeeModel> GetDraftEmployeeList(int companyNumber)
 		{
-			HttpWebResponse response = ApiCommunicator.GET(string.Format("company/{0}/employee/drafts", companyNumber));
+			using HttpWebResponse response = ApiCommunicator.GET(string.Format("company/{0}/employee/drafts", companyNumber));
 
 			if (response.StatusCode != HttpStatusCode.OK)
 				return ApiCommunicator.HandleErrorResponse<EmployeeModel>(response);
@@ -73,7 +73,7 @@ namespace BrivaTo.Endpoint
 		{
 			// The whole model is sent, so unset nullable fields travel as whatever the serializer
 			// writes for null.
-			HttpWebResponse response = ApiCommunicator.POST(string.Format("company/{0}/employee", companyNumber), employee);
+			using HttpWebResponse response = ApiCommunicator.POST(string.Format("company/{0}/employee", companyNumber), employee);
 
 			if (response.StatusCode != HttpStatusCode.OK)
 				return ApiCommunicator.HandleErrorResponse<EmployeeModel>(response);
@@ -91,7 +91,7 @@ namespace BrivaTo.Endpoint
 		}
 		public ApiResponse<EmployeeModel> CreateDraftEmployee(int companyNumber, EmployeeModel employee)
 		{
-			HttpWebResponse response = ApiCommunicator.POST(string.Format("company/{0}/employee/draft", companyNumber), employee);
+			using HttpWebResponse response = ApiCommunicator.POST(string.Format("company/{0}/employee/draft", companyNumber), employee);
 
 			if (response.StatusCode != HttpStatusCode.OK)
 				return ApiCommunicator.HandleErrorResponse<EmployeeModel>(response);
@@ -112,7 +112,7 @@ namespace BrivaTo.Endpoint
 		{
 			// PATCH with the full model; the employee number in the path is taken from the
 			// argument, not from the model.
-			HttpWebResponse response = ApiCommunicator.PATCH(string.Format("company/{0}/employee/{1}", companyNumber, employeeNumber), employee);
+			using HttpWebResponse response = ApiCommunicator.PATCH(string.Format("company/{0}/employee/{1}", companyNumber, employeeNumber), employee);
 
 			if (response.StatusCode != HttpStatusCode.OK)
 				return ApiCommunicator.HandleErrorResponse<EmployeeModel>(response);
@@ -130,7 +130,7 @@ namespace BrivaTo.Endpoint
 		}
 		public ApiResponse<EmployeeModel> UpdateDraftEmployee(int companyNumber, int employeeNumber, EmployeeModel employee)
 		{
-			HttpWebResponse response = ApiCommunicator.PATCH(string.Format("company/{0}/employee/{1}/draft", companyNumber, employeeNumber), employee);
+			using HttpWebResponse response = ApiCommunicator.PATCH(string.Format("company/{0}/employee/{1}/draft", companyNumber, employeeNumber), employee);
 
 			if (response.StatusCode != HttpStatusCode.OK)
 				return ApiCommunicator.HandleErrorResponse<EmployeeModel>(response);

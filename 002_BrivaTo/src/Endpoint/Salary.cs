@@ -16,7 +16,7 @@ namespace BrivaTo.Endpoint
 			// An empty anonymous object is sent as "{}" so the POST still has a JSON body.
 			var postData = new {  };
 
-			HttpWebResponse response = ApiCommunicator.POST(string.Format("company/{0}/salary/employeetype/{1}/reset", companyNumber, employeeTypeId), postData);
+			using HttpWebResponse response = ApiCommunicator.POST(string.Format("company/{0}/salary/employeetype/{1}/reset", companyNumber, employeeTypeId), postData);
 
 			if (response.StatusCode != HttpStatusCode.OK)
 				return ApiCommunicator.HandleErrorResponse<object>(response);
