@@ -54,9 +54,9 @@ namespace CalnoLin.Endpoint
             apiResponse.StatusCode = 200;
             // An empty array gives a success response with an empty ElementList, which tells "no
             // transactions" apart from a failed call.
-            foreach (var salary_Transaction in parsedResponse)
+            foreach (var salaryTransaction in parsedResponse)
             {
-                apiResponse.ElementList.Add(salary_Transaction.ToObject<SalaryTransactionModel>());
+                apiResponse.ElementList.Add(salaryTransaction.ToObject<SalaryTransactionModel>());
             }
             return apiResponse;
         }
@@ -72,9 +72,9 @@ namespace CalnoLin.Endpoint
             var parsedResponse = JArray.Parse(responseBody);
             var apiResponse = new ApiResponse<SalaryTransactionModel>();
             apiResponse.StatusCode = 200;
-            foreach (var salary_Transaction in parsedResponse)
+            foreach (var salaryTransaction in parsedResponse)
             {
-                apiResponse.ElementList.Add(salary_Transaction.ToObject<SalaryTransactionModel>());
+                apiResponse.ElementList.Add(salaryTransaction.ToObject<SalaryTransactionModel>());
             }
             return apiResponse;
         }
@@ -114,9 +114,9 @@ namespace CalnoLin.Endpoint
             var parsedResponse = JArray.Parse(responseBody);
             var apiResponse = new ApiResponse<SalaryTransactionModel>();
             apiResponse.StatusCode = 200;
-            foreach (var salary_Transaction in parsedResponse)
+            foreach (var salaryTransaction in parsedResponse)
             {
-                apiResponse.ElementList.Add(salary_Transaction.ToObject<SalaryTransactionModel>());
+                apiResponse.ElementList.Add(salaryTransaction.ToObject<SalaryTransactionModel>());
             }
             return apiResponse;
         }
@@ -135,9 +135,9 @@ namespace CalnoLin.Endpoint
             var parsedResponse = JArray.Parse(responseBody);
             var apiResponse = new ApiResponse<SalaryTransactionModel>();
             apiResponse.StatusCode = 200;
-            foreach (var salary_Transaction in parsedResponse)
+            foreach (var salaryTransaction in parsedResponse)
             {
-                apiResponse.ElementList.Add(salary_Transaction.ToObject<SalaryTransactionModel>());
+                apiResponse.ElementList.Add(salaryTransaction.ToObject<SalaryTransactionModel>());
             }
             return apiResponse;
         }
@@ -156,9 +156,9 @@ namespace CalnoLin.Endpoint
             var parsedResponse = JArray.Parse(responseBody);
             var apiResponse = new ApiResponse<SalaryTransactionModel>();
             apiResponse.StatusCode = 200;
-            foreach (var salary_Transaction in parsedResponse)
+            foreach (var salaryTransaction in parsedResponse)
             {
-                apiResponse.ElementList.Add(salary_Transaction.ToObject<SalaryTransactionModel>());
+                apiResponse.ElementList.Add(salaryTransaction.ToObject<SalaryTransactionModel>());
             }
             return apiResponse;
         }
@@ -175,9 +175,9 @@ namespace CalnoLin.Endpoint
             var parsedResponse = JArray.Parse(responseBody);
             var apiResponse = new ApiResponse<SalaryTransactionModel>();
             apiResponse.StatusCode = 200;
-            foreach (var salary_Transaction in parsedResponse)
+            foreach (var salaryTransaction in parsedResponse)
             {
-                apiResponse.ElementList.Add(salary_Transaction.ToObject<SalaryTransactionModel>());
+                apiResponse.ElementList.Add(salaryTransaction.ToObject<SalaryTransactionModel>());
             }
             return apiResponse;
         }

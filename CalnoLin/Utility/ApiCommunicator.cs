@@ -94,27 +94,27 @@ namespace CalnoLin.Utility {
                     };
                     apiErrors.Add(item);
                 } else {
-                    foreach(var i in jsonData) {
-                        if(i.Value.Type == JTokenType.Array) {
-                            foreach(var j in i.Value) {
+                    foreach(var responseProperty in jsonData) {
+                        if(responseProperty.Value.Type == JTokenType.Array) {
+                            foreach(var child in responseProperty.Value) {
                                 // A message such as "rows.3.Amount is required" is split into row
                                 // index 3 and the text "Amount is required"; the key is split the
                                 // same way to take its field part.
-                                var match = Regex.Match((string)j["OriginalErrorMessage"], @"^[a-z]+\.(\d+)\.(.*)$", RegexOptions.IgnoreCase);
+                                var match = Regex.Match((string)child["OriginalErrorMessage"], @"^[a-z]+\.(\d+)\.(.*)$", RegexOptions.IgnoreCase);
                                 if(match.Success) {
-                                    var fieldMatch = Regex.Match(i.Key, @"^[a-z]+\.(\d+)\.(.*)$", RegexOptions.IgnoreCase);
+                                    var fieldMatch = Regex.Match(responseProperty.Key, @"^[a-z]+\.(\d+)\.(.*)$", RegexOptions.IgnoreCase);
                                     var item = new ApiError {
                                         Index = int.Parse(match.Groups[1].Value),
                                         Description = match.Groups[2].Value,
-                                        Field = fieldMatch.Success ? fieldMatch.Groups[2].Value : i.Key,
-                                        Validator = (string)j["ValidationRule"]
+                                        Field = fieldMatch.Success ? fieldMatch.Groups[2].Value : responseProperty.Key,
+                                        Validator = (string)child["ValidationRule"]
                                     };
                                     apiErrors.Add(item);
                                 } else {
                                     var item = new ApiError {
-                                        Description = (string)j["OriginalErrorMessage"],
-                                        Field = i.Key,
-                                        Validator = (string)j["ValidationRule"]
+                                        Description = (string)child["OriginalErrorMessage"],
+                                        Field = responseProperty.Key,
+                                        Validator = (string)child["ValidationRule"]
                                     };
                                     apiErrors.Add(item);
                                 }
@@ -122,27 +122,27 @@ namespace CalnoLin.Utility {
                         } else {
                             // A lone error object carries its message directly; otherwise the
                             // value is treated as nested fields or a list of errors.
-                            if(i.Value["OriginalErrorMessage"] != null) {
+                            if(responseProperty.Value["OriginalErrorMessage"] != null) {
                                 var item = new ApiError {
-                                    Description = (string)i.Value["OriginalErrorMessage"],
-                                    Field = i.Key,
-                                    Validator = (string)i.Value["ValidationRule"]
+                                    Description = (string)responseProperty.Value["OriginalErrorMessage"],
+                                    Field = responseProperty.Key,
+                                    Validator = (string)responseProperty.Value["ValidationRule"]
                                 };
                                 apiErrors.Add(item);
                             } else {
-                                foreach(var j in i.Value) {
+                                foreach(var child in responseProperty.Value) {
                                     var item = new ApiError();
-                                    if(j.Type == JTokenType.Property) {
-                                        JProperty jProperty = (JProperty)j;
+                                    if(child.Type == JTokenType.Property) {
+                                        JProperty childProperty = (JProperty)child;
                                         // Only the first error for each nested field is reported;
                                         // further rules failing on the same field are dropped.
-                                        item.Description = (string)jProperty.Value.First()["OriginalErrorMessage"];
-                                        item.Field = jProperty.Name;
-                                        item.Validator = (string)jProperty.Value.First()["ValidationRule"];
+                                        item.Description = (string)childProperty.Value.First()["OriginalErrorMessage"];
+                                        item.Field = childProperty.Name;
+                                        item.Validator = (string)childProperty.Value.First()["ValidationRule"];
                                     } else {
-                                        item.Description = (string)j["OriginalErrorMessage"];
-                                        item.Field = i.Key;
-                                        item.Validator = (string)j["ValidationRule"];
+                                        item.Description = (string)child["OriginalErrorMessage"];
+                                        item.Field = responseProperty.Key;
+                                        item.Validator = (string)child["ValidationRule"];
                                     }
 
                                     apiErrors.Add(item);
