@@ -17,7 +17,7 @@ namespace BrivaTo.Endpoint
 		{
 			var postData = new { login = login, password = password };
 
-			using HttpWebResponse response = ApiCommunicator.POST(string.Format("authenticate/login"), postData);
+			using HttpWebResponse response = ApiCommunicator.POST("authenticate/login", postData);
 
 			if (response.StatusCode != HttpStatusCode.OK)
 			{
@@ -56,7 +56,7 @@ namespace BrivaTo.Endpoint
 		/// </summary>
 		public ApiResponse<object> Logout()
 		{
-			using HttpWebResponse response = ApiCommunicator.GET(string.Format("authenticate/logout"));
+			using HttpWebResponse response = ApiCommunicator.GET("authenticate/logout");
 
 			if (response.StatusCode != HttpStatusCode.OK)
 				return ApiCommunicator.HandleErrorResponse<object>(response);
